@@ -2,6 +2,7 @@ using Rendanix.Model;
 using DotNetCore.CAP;
 using Furion;
 using Furion.DependencyInjection;
+using Furion.Extensions;
 using Furion.HttpRemote;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -219,8 +220,8 @@ namespace Rendanix.Service
                     // 处理表单提交
                     foreach (var file in files)
                     {
-                        // Only the file name, field name and content type are passed per file.
-                        multipart.AddFileAsByteArray(file.FileName, file.Name, contentType: file.ContentType);
+                        // Each file goes as its bytes with its field name, file name and content type.
+                        multipart.AddFileAsByteArray(file.ToByteArray(), file.Name, file.FileName, contentType: file.ContentType);
                     }
 
                     if (body.HasVal())

@@ -23,7 +23,7 @@ namespace Rendanix.Service
         /// <returns></returns>
         public Task<PagedList<FileItem>> GetPageAsync(PageFileRequest request, CancellationToken cancellationToken = default)
         {
-            return this.GetAsync(service => service.GetPageAsync(request), baseUri => SendAsAsync<Response<PagedList<FileItem>>>(HttpMethod.Get, "file/page", queryParameters: request, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.GetPageAsync(request), baseUri => SendAsAsync<Response<PagedList<FileItem>>>(HttpMethod.Get, "file/page", query: request, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
@@ -31,7 +31,7 @@ namespace Rendanix.Service
         {
             // The single upload is sent as multipart with request.File as the only file part;
             // other request fields go as form data.
-            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Post, "file/uploadFile", data: request, byteArrayFiles: new List<IFormFile>() { request.File }, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Post, "file/uploadFile", body: request, files: new List<IFormFile>() { request.File }, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
@@ -39,14 +39,14 @@ namespace Rendanix.Service
         {
             // This overload carries its content as Base64 inside the request body, so no file
             // parts are attached.
-            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Get, "file/uploadFileFromBase64", data: request, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Get, "file/uploadFileFromBase64", body: request, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
         public Task<IEnumerable<IFileItem>> WriteAsync(UploadFilesRequest request, CancellationToken cancellationToken = default)
         {
             // All files in request.Files are attached as multipart parts in one request.
-            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IEnumerable<IFileItem>>>(HttpMethod.Post, "file/uploadFiles", data: request, byteArrayFiles: request.Files, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IEnumerable<IFileItem>>>(HttpMethod.Post, "file/uploadFiles", body: request, files: request.Files, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
@@ -56,7 +56,7 @@ namespace Rendanix.Service
             {
                 // The remote endpoint returns the file as a Base64 string, which is decoded here;
                 // the local service returns bytes directly.
-                var response = await SendAsAsync<Response<string>>(HttpMethod.Get, "file/downloadFileBase64", queryParameters: new { url }, cancellationToken: cancellationToken);
+                var response = await SendAsAsync<Response<string>>(HttpMethod.Get, "file/downloadFileBase64", query: new { url }, cancellationToken: cancellationToken);
                 var result = new Response<byte[]> { Type = response.Type, Code = response.Code, Message = response.Message };
                 // A failed response or an empty result yields null bytes rather than an exception,
                 // while Type, Code and Message are still copied so the caller can see why.
@@ -74,7 +74,7 @@ namespace Rendanix.Service
         [DisplayName("获取文件")]
         public Task<IFileItem> GetFileAsync(GetRequest request, CancellationToken cancellationToken = default)
         {
-            return this.GetAsync(service => service.GetFileAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Get, "file/file", queryParameters: request, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.GetFileAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Get, "file/file", query: request, cancellationToken: cancellationToken));
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Rendanix.Service
         [DisplayName("根据关联查询附件")]
         public Task<IEnumerable<IFileItem>> GetRelationFilesAsync(RelationQueryRequest request, CancellationToken cancellationToken = default)
         {
-            return this.GetAsync(service => service.GetRelationFilesAsync(request), baseUri => SendAsAsync<Response<IEnumerable<IFileItem>>>(HttpMethod.Get, "file/relationFiles", queryParameters: request, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.GetRelationFilesAsync(request), baseUri => SendAsAsync<Response<IEnumerable<IFileItem>>>(HttpMethod.Get, "file/relationFiles", query: request, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
@@ -94,13 +94,13 @@ namespace Rendanix.Service
         {
             // Deletes return only success or failure, so SetAsync is used and the response carries
             // no result payload.
-            return SetAsync(service => service.DeleteByIdAsync(id), baseUri => SendAsAsync<Response>(HttpMethod.Delete, "file/deleteById", queryParameters: new { id }, cancellationToken: cancellationToken));
+            return SetAsync(service => service.DeleteByIdAsync(id), baseUri => SendAsAsync<Response>(HttpMethod.Delete, "file/deleteById", query: new { id }, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>
         public Task<bool> DeleteByUrlAsync(string url, CancellationToken cancellationToken = default)
         {
-            return SetAsync(service => service.DeleteByUrlAsync(url), baseUri => SendAsAsync<Response>(HttpMethod.Delete, "file/deleteByUrl", queryParameters: new { url }, cancellationToken: cancellationToken));
+            return SetAsync(service => service.DeleteByUrlAsync(url), baseUri => SendAsAsync<Response>(HttpMethod.Delete, "file/deleteByUrl", query: new { url }, cancellationToken: cancellationToken));
         }
         #endregion
 

@@ -24,7 +24,7 @@ namespace Rendanix.Service
         {
             // Sent as POST with a body, so the request's filters do not have to fit in a query
             // string.
-            return base.GetAsync(service => service.GetUserIdsAsync(request), baseUri => SendAsAsync<Response<IEnumerable<long>>>(HttpMethod.Post, "user/users", data: request, cancellationToken: cancellationToken));
+            return base.GetAsync(service => service.GetUserIdsAsync(request), baseUri => SendAsAsync<Response<IEnumerable<long>>>(HttpMethod.Post, "user/users", body: request, cancellationToken: cancellationToken));
         }
 
         [DisplayName("修改当前用户的头像")]

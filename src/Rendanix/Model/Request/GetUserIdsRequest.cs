@@ -1,0 +1,9 @@
+namespace Rendanix.Model.Request;
+
+/// <summary>
+/// Filters users by organisation.
+/// </summary>
+public class GetUserIdsRequest
+{
+    public long? OrgId { get; set; }
+}
