@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using Rendanix.ConfigCenter.Request;
-using Rendanix.Model;
 using Rendanix.Model.Request;
 
 namespace Rendanix.Service.Tests;
@@ -77,7 +75,7 @@ public class HttpClientTests(RemoteServer server) : IClassFixture<RemoteServer>
     [Fact]
     public async Task ClientCallsTheServiceInProcessWhenItIsHosted()
     {
-        using var host = TestHost.Build(services: services => services.AddTransient<IConfigService, LocalConfigService>());
+        using var host = TestHost.Build(services: services => services.AddSingleton<IConfigService>(new LocalConfigService()));
         Assert.Equal(7, await host.Services.GetRequiredService<IConfigClient>().GetTokenExpireAsync());
     }
 
@@ -91,31 +89,5 @@ public class HttpClientTests(RemoteServer server) : IClassFixture<RemoteServer>
         Assert.Equal(30, await host.Services.GetRequiredService<IConfigClient>().GetTokenExpireAsync());
         accessor.HttpContext = null;
         Assert.ThrowsAny<Exception>(() => host.Services.GetRequiredService<IConfigClient>());
-    }
-
-    /// <summary>
-    /// A config module hosted in-process; the host's Host (port 9) answers nothing.
-    /// </summary>
-    private class LocalConfigService : IConfigService
-    {
-        public Task<int> GetTokenExpireAsync(CancellationToken cancellationToken = default) => Task.FromResult(7);
-
-        public Task<IEnumerable<Config>> GetListAsync(CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> AddConfigAsync(AddConfigRequest item, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> UpdateConfigAsync(UpdateConfigRequest item, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> DeleteConfigAsync(DeleteRequest request, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> BatchDeleteConfigAsync(IEnumerable<long> ids, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<Config> GetDetailAsync(GetRequest request, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<T> GetConfigValueAsync<T>(string code, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<IEnumerable<string>> GetGroupListAsync(CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<int> GetRefreshTokenExpireAsync(CancellationToken cancellationToken = default) => throw new NotImplementedException();
     }
 }

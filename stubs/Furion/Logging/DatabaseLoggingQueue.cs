@@ -10,7 +10,7 @@ namespace Furion.Logging;
 /// </summary>
 internal sealed class DatabaseLoggingQueue<T> : IHostedLifecycleService where T : IDatabaseLoggingWriter
 {
-    private readonly Channel<LogMessage> _channel = Channel.CreateUnbounded<LogMessage>(new UnboundedChannelOptions { SingleReader = true });
+    private readonly Channel<LogMessage> _channel = Channel.CreateUnbounded<LogMessage>();
     private readonly Func<LogMessage, bool> _filter;
     private readonly Task _processing;
 

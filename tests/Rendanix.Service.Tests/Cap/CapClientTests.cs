@@ -87,29 +87,14 @@ public class CapClientTests(CapHost cap) : IClassFixture<CapHost>
     [Fact]
     public async Task WithoutCapTheClientCallsAHostedServiceElseReturnsFalse()
     {
-        var local = new LocalLogService();
+        var local = new CapturingLogService();
         var visit = Filled<WriteVisitLogRequest>();
         using (var host = TestHost.Build(services: services => services.AddSingleton<ILogService>(local)))
         {
             Assert.True(await host.Services.GetRequiredService<ILogClient>().WriteAsync(visit));
         }
-        Assert.Same(visit, local.Received);
+        Assert.Same(visit, Assert.Single(local.Received));
         using var bare = TestHost.Build();
         Assert.False(await bare.Services.GetRequiredService<ILogClient>().WriteAsync(visit));
-    }
-
-    private class LocalLogService : ILogService
-    {
-        public object Received { get; private set; }
-
-        public Task<bool> WriteAsync(WriteVisitLogRequest request, CancellationToken cancellationToken = default) => Task.FromResult((Received = request) != null);
-
-        public Task<bool> WriteAsync(WriteExceptionLogRequest request, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> WriteAsync(WriteOperationLogRequest request, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> WriteAsync(WriteDiffLogRequest request, CancellationToken cancellationToken = default) => throw new NotImplementedException();
-
-        public Task<bool> CleanupAsync(CancellationToken cancellationToken = default) => throw new NotImplementedException();
     }
 }
