@@ -26,9 +26,10 @@ public static class App
     public static HttpContext HttpContext => RootServices?.GetService<IHttpContextAccessor>()?.HttpContext;
 
     /// <summary>
-    /// Reads the configuration at path as T; a missing key gives default(T).
+    /// Reads the configuration at path as T; a missing key gives default(T). The flag is taken for the
+    /// callers' signature: the configuration is always read as it stands.
     /// </summary>
-    public static T GetConfig<T>(string path, bool loadPostConfigure = false)
+    public static T GetConfig<T>(string path, bool reloadable = false)
     {
         return Configuration is null ? default : Configuration.GetSection(path).Get<T>();
     }

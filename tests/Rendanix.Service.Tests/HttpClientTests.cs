@@ -59,7 +59,8 @@ public class HttpClientTests(RemoteServer server) : IClassFixture<RemoteServer>
     {
         using var host = Host();
         var accessor = host.Services.GetRequiredService<IHttpContextAccessor>();
-        accessor.HttpContext = new DefaultHttpContext { Request = { Headers = { Authorization = "Bearer 1" } } };
+        // The incoming request's content header does not belong on the outgoing GET and is dropped.
+        accessor.HttpContext = new DefaultHttpContext { Request = { Headers = { Authorization = "Bearer 1", ContentType = "application/json" } } };
         Assert.Equal([10L, 11L], await host.Services.GetRequiredService<IOrganizationClient>().GetUserOrgIdsAsync());
         accessor.HttpContext = null;
         Assert.Null(await host.Services.GetRequiredService<IOrganizationClient>().GetUserOrgIdsAsync());

@@ -45,7 +45,7 @@ public class SubscriberTests
 
     private static async Task AssertFails(ErrorCode code, Func<Task> call)
     {
-        var ex = await Assert.ThrowsAsync<AppFriendlyException>(call);
+        var ex = await Assert.ThrowsAsync<OopsException>(call);
         Assert.Equal(code, ex.ErrorCode);
     }
 

@@ -9,5 +9,5 @@ public static class Oops
     /// <summary>
     /// An exception for the error code.
     /// </summary>
-    public static AppFriendlyException Oh(object errorCode) => new(errorCode);
+    public static OopsException Oh(object errorCode) => new(errorCode);
 }

@@ -21,7 +21,7 @@ public class HttpRequestBuilder
     private string _contentType;
     private Encoding _encoding;
     private object _content;
-    private HttpMultipartFormDataBuilder _multipart;
+    private MultipartContentBuilder _multipart;
 
     private HttpRequestBuilder(HttpMethod method, Uri requestUri)
     {
@@ -84,9 +84,9 @@ public class HttpRequestBuilder
     /// <summary>
     /// Content sent as multipart/form-data.
     /// </summary>
-    public HttpRequestBuilder SetMultipartContent(Action<HttpMultipartFormDataBuilder> configure)
+    public HttpRequestBuilder SetMultipartContent(Action<MultipartContentBuilder> configure)
     {
-        configure(_multipart = new HttpMultipartFormDataBuilder());
+        configure(_multipart = new MultipartContentBuilder());
         return this;
     }
 

@@ -30,5 +30,5 @@ public class LogMessage
     /// <summary>
     /// The values of the dictionary scopes open when the entry was logged.
     /// </summary>
-    public LogContext Context { get; init; }
+    public LogMessageContext Context { get; init; }
 }

@@ -34,7 +34,7 @@ internal sealed class LogMessageLogger(string categoryName, LogMessageLoggerProv
             LogDateTime = DateTime.Now,
             ThreadId = Environment.CurrentManagedThreadId,
             TraceId = provider.WithTraceId ? Activity.Current?.TraceId.ToString() : null,
-            Context = new LogContext(items),
+            Context = new LogMessageContext(items),
         });
     }
 }

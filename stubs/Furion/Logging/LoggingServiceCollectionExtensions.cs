@@ -16,7 +16,7 @@ public static class LoggingServiceCollectionExtensions
     /// Keeps the monitor's settings; the monitor that logs "System.Logging.LoggingMonitor" entries
     /// belongs to the host.
     /// </summary>
-    public static IServiceCollection AddMonitorLogging(this IServiceCollection services, Action<LoggingMonitorSettings> configure)
+    public static IServiceCollection AddMonitorLogging(this IServiceCollection services, Action<MonitorLoggingOptions> configure)
     {
         return services.Configure(configure);
     }
@@ -24,9 +24,9 @@ public static class LoggingServiceCollectionExtensions
     /// <summary>
     /// Replaces the console logger with one that writes a line an entry when WriteFilter says so.
     /// </summary>
-    public static IServiceCollection AddConsoleFormatter(this IServiceCollection services, Action<ConsoleFormatterExtendOptions> configure)
+    public static IServiceCollection AddConsoleFormatter(this IServiceCollection services, Action<ConsoleLoggingOptions> configure)
     {
-        var options = new ConsoleFormatterExtendOptions();
+        var options = new ConsoleLoggingOptions();
         configure(options);
         foreach (var console in services.Where(d => d.ServiceType == typeof(ILoggerProvider) && d.ImplementationType == typeof(ConsoleLoggerProvider)).ToList())
         {
@@ -44,13 +44,13 @@ public static class LoggingServiceCollectionExtensions
     /// <summary>
     /// Hands the entries that pass WriteFilter to T, resolved from DI when it is first needed.
     /// </summary>
-    public static IServiceCollection AddDatabaseLogging<T>(this IServiceCollection services, Action<DatabaseLoggerSettings> configure) where T : class, IDatabaseLoggingWriter
+    public static IServiceCollection AddDatabaseLogging<T>(this IServiceCollection services, Action<DatabaseLoggingOptions> configure) where T : class, IDatabaseLoggingWriter
     {
-        var settings = new DatabaseLoggerSettings();
-        configure(settings);
+        var options = new DatabaseLoggingOptions();
+        configure(options);
         services.TryAddSingleton<T>();
-        services.AddSingleton(provider => new DatabaseLoggingQueue<T>(provider.GetRequiredService<T>, settings.WriteFilter));
+        services.AddSingleton(provider => new DatabaseLoggingQueue<T>(provider.GetRequiredService<T>, options.WriteFilter));
         services.AddSingleton<IHostedService>(provider => provider.GetRequiredService<DatabaseLoggingQueue<T>>());
-        return services.AddSingleton<ILoggerProvider>(provider => new LogMessageLoggerProvider(provider.GetRequiredService<DatabaseLoggingQueue<T>>().Enqueue, settings.WithTraceId));
+        return services.AddSingleton<ILoggerProvider>(provider => new LogMessageLoggerProvider(provider.GetRequiredService<DatabaseLoggingQueue<T>>().Enqueue, options.WithTraceId));
     }
 }

@@ -4,7 +4,7 @@ namespace Furion.FriendlyException;
 /// <summary>
 /// An exception that carries an error code, with the code's name in its message.
 /// </summary>
-public class AppFriendlyException(object errorCode) : Exception($"[{errorCode}]")
+public class OopsException(object errorCode) : Exception($"[{errorCode}]")
 {
     /// <summary>
     /// The error code.

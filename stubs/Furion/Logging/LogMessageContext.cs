@@ -4,7 +4,7 @@ namespace Furion.Logging;
 /// <summary>
 /// Values that came with a log entry, by key.
 /// </summary>
-public class LogContext(IDictionary<object, object> items)
+public class LogMessageContext(IDictionary<object, object> items)
 {
     /// <summary>
     /// The value of the key, or null.

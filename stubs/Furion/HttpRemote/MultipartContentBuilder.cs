@@ -7,14 +7,14 @@ namespace Furion.HttpRemote;
 /// <summary>
 /// Builds multipart/form-data content from files and form items.
 /// </summary>
-public class HttpMultipartFormDataBuilder
+public class MultipartContentBuilder
 {
     private readonly MultipartFormDataContent _content = [];
 
     /// <summary>
     /// Adds a file's bytes as a part with its field name, file name and content type.
     /// </summary>
-    public HttpMultipartFormDataBuilder AddFileAsByteArray(byte[] byteArray, string name, string fileName = null, string contentType = null)
+    public MultipartContentBuilder AddFileAsByteArray(byte[] byteArray, string name, string fileName = null, string contentType = null)
     {
         var part = new ByteArrayContent(byteArray);
         if (!string.IsNullOrWhiteSpace(contentType)) part.Headers.ContentType = MediaTypeHeaderValue.Parse(contentType);
@@ -25,7 +25,7 @@ public class HttpMultipartFormDataBuilder
     /// <summary>
     /// Adds a value as a text part.
     /// </summary>
-    public HttpMultipartFormDataBuilder AddFormItem(object value, string name)
+    public MultipartContentBuilder AddFormItem(object value, string name)
     {
         _content.Add(new StringContent(Convert.ToString(value, CultureInfo.InvariantCulture)), name);
         return this;

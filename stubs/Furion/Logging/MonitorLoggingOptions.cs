@@ -4,7 +4,7 @@ namespace Furion.Logging;
 /// <summary>
 /// Settings of the request monitor, which belongs to the host.
 /// </summary>
-public class LoggingMonitorSettings
+public class MonitorLoggingOptions
 {
     public string[] IgnorePropertyNames { get; set; }
 

@@ -4,7 +4,7 @@ namespace Furion.Logging;
 /// <summary>
 /// Which entries database logging hands its writer, and what they carry.
 /// </summary>
-public class DatabaseLoggerSettings
+public class DatabaseLoggingOptions
 {
     public bool WithTraceId { get; set; }
 

@@ -4,7 +4,7 @@ namespace Furion.Logging;
 /// <summary>
 /// How console logging writes its lines.
 /// </summary>
-public class ConsoleFormatterExtendOptions
+public class ConsoleLoggingOptions
 {
     public string DateFormat { get; set; } = "yyyy-MM-dd HH:mm:ss";
 
