@@ -1,6 +1,7 @@
 // Stand-in for the back end's config, file and user modules, which this repo does not hold: it serves the routes
 // that the clients in src/ call, on in-memory state seeded from seed.json.
 using System.Text.Json;
+using Furion.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Rendanix.Model;
 using Rendanix.Model.Request;
@@ -35,12 +36,7 @@ public static class RemoteServicesApp
             var form = await request.ReadFormAsync();
             return (form.Files.ToList(), new RelationQueryRequest { RelationType = form["RelationType"], RelationId = long.TryParse(form["RelationId"], out var id) ? id : 0 });
         }
-        FileItem StoreForm(IFormFile file, RelationQueryRequest relation)
-        {
-            using var stream = new MemoryStream();
-            file.CopyTo(stream);
-            return Store(file.FileName, file.ContentType, stream.ToArray(), relation);
-        }
+        FileItem StoreForm(IFormFile file, RelationQueryRequest relation) => Store(file.FileName, file.ContentType, file.ToByteArray(), relation);
         (FileItem Item, byte[] Bytes) Find(Func<FileItem, bool> match)
         {
             lock (files) return files.FirstOrDefault(f => match(f.Item));
