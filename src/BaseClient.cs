@@ -164,7 +164,7 @@ namespace Rendanix.Service
             }
 
             // 清除前后的斜线、冒号 允许像Url那样自由配置，斜线和冒号会自动转换为冒号 如:order/event/test
-            string resultEventName = Regex.Replace(eventId.Trim(' ', '/', '\\'), @"[/\\]+", ":");
+            string resultEventName = Regex.Replace(eventId.Trim(' ', '/', '\\', ':'), @"[/\\:]+", ":");
 
             // For example " /order//event\test/ " becomes "order:event:test".
             return resultEventName;

@@ -12,14 +12,24 @@ namespace Rendanix.Service
     public abstract class BaseEventSubscriber : IEventSubscriber, ISingleton, IPrivateDependency, IDisposable
     {
         /// <summary>
-        /// One scope is created per subscriber instance and held until Dispose; since the class is
-        /// registered as a singleton, scoped services resolved through it are shared by every event
-        /// this subscriber handles, for its whole lifetime.
+        /// One scope is created per subscriber instance and held until Dispose; services resolved
+        /// outside an event handler come from it.
         /// </summary>
         private readonly IServiceScope _serviceScope;
 
+        /// <summary>
+        /// The scope of the event being handled: each Execute/ExecuteAsync call opens its own, so
+        /// events handled at once by this singleton never share a scoped service.
+        /// </summary>
+        private readonly AsyncLocal<IServiceScope> _eventScope = new();
+
+        private readonly IServiceScopeFactory _scopeFactory;
+
+        private IServiceProvider ServiceProvider => (_eventScope.Value ?? _serviceScope).ServiceProvider;
+
         public BaseEventSubscriber(IServiceScopeFactory scopeFactory)
         {
+            _scopeFactory = scopeFactory;
             _serviceScope = scopeFactory.CreateScope();
         }
 
@@ -30,6 +40,7 @@ namespace Rendanix.Service
         protected virtual async Task ExecuteAsync<TIn>(EventHandlerExecutingContext context,
             Func<TIn, CancellationToken, Task<bool>> executed)
         {
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
             // A handler returning false is treated the same as a missing handler: both raise
             // ErrorCode.tokenNotFound. The payload is read as TIn before the handler runs.
             if (executed == null || !await executed(context.GetPayload<TIn>(), context.Source.CancellationToken))
@@ -39,6 +50,7 @@ namespace Rendanix.Service
         protected virtual async Task ExecuteAsync(EventHandlerExecutingContext context,
             Func<CancellationToken, Task<bool>> executed)
         {
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
             if (executed == null || !await executed(context.Source.CancellationToken))
                 throw Oops.Oh(ErrorCode.tokenNotFound);
         }
@@ -50,6 +62,7 @@ namespace Rendanix.Service
         protected virtual async Task ExecuteAsync<TIn>(EventHandlerExecutingContext context,
             Func<TIn, CancellationToken, Task> executed)
         {
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
             if (executed != null)
                 await executed(context.GetPayload<TIn>(), context.Source.CancellationToken);
             else
@@ -59,6 +72,7 @@ namespace Rendanix.Service
         protected virtual async Task ExecuteAsync(EventHandlerExecutingContext context,
             Func<CancellationToken, Task> executed)
         {
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
             if (executed != null)
                 await executed(context.Source.CancellationToken);
             else
@@ -71,28 +85,66 @@ namespace Rendanix.Service
         /// </summary>
         protected virtual void Execute<TIn>(EventHandlerExecutingContext context, Func<TIn, bool> executed)
         {
-            if (executed == null || !executed(context.GetPayload<TIn>())) throw Oops.Oh(ErrorCode.tokenNotFound);
+            // Unlike in the async helpers, a scope set here would outlive the call, so the
+            // previous one is put back.
+            var previous = _eventScope.Value;
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
+            try
+            {
+                if (executed == null || !executed(context.GetPayload<TIn>())) throw Oops.Oh(ErrorCode.tokenNotFound);
+            }
+            finally
+            {
+                _eventScope.Value = previous;
+            }
         }
 
         protected virtual void Execute(EventHandlerExecutingContext context, Func<bool> executed)
         {
-            if (executed == null || !executed()) throw Oops.Oh(ErrorCode.tokenNotFound);
+            var previous = _eventScope.Value;
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
+            try
+            {
+                if (executed == null || !executed()) throw Oops.Oh(ErrorCode.tokenNotFound);
+            }
+            finally
+            {
+                _eventScope.Value = previous;
+            }
         }
 
         protected virtual void Execute<TIn>(EventHandlerExecutingContext context, Action<TIn> executed)
         {
-            if (executed != null)
-                executed(context.GetPayload<TIn>());
-            else
-                throw Oops.Oh(ErrorCode.tokenNotFound);
+            var previous = _eventScope.Value;
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
+            try
+            {
+                if (executed != null)
+                    executed(context.GetPayload<TIn>());
+                else
+                    throw Oops.Oh(ErrorCode.tokenNotFound);
+            }
+            finally
+            {
+                _eventScope.Value = previous;
+            }
         }
 
         protected virtual void Execute(EventHandlerExecutingContext context, Action executed)
         {
-            if (executed != null)
-                executed();
-            else
-                throw Oops.Oh(ErrorCode.tokenNotFound);
+            var previous = _eventScope.Value;
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
+            try
+            {
+                if (executed != null)
+                    executed();
+                else
+                    throw Oops.Oh(ErrorCode.tokenNotFound);
+            }
+            finally
+            {
+                _eventScope.Value = previous;
+            }
         }
 
         /// <summary>
@@ -102,7 +154,7 @@ namespace Rendanix.Service
         /// <returns></returns>
         protected object GetRequiredService(Type serviceType)
         {
-            return _serviceScope.ServiceProvider.GetRequiredService(serviceType);
+            return ServiceProvider.GetRequiredService(serviceType);
         }
 
         /// <summary>
@@ -112,7 +164,7 @@ namespace Rendanix.Service
         /// <returns></returns>
         protected T GetRequiredService<T>()
         {
-            return _serviceScope.ServiceProvider.GetRequiredService<T>();
+            return ServiceProvider.GetRequiredService<T>();
         }
 
         /// <summary>
@@ -122,7 +174,7 @@ namespace Rendanix.Service
         protected object GetService(Type serviceType)
         {
             // Returns null when the service is not registered, whereas GetRequiredService throws.
-            return _serviceScope.ServiceProvider.GetService(serviceType);
+            return ServiceProvider.GetService(serviceType);
         }
 
         /// <summary>
@@ -132,7 +184,7 @@ namespace Rendanix.Service
         /// <returns></returns>
         protected T GetService<T>()
         {
-            return _serviceScope.ServiceProvider.GetService<T>();
+            return ServiceProvider.GetService<T>();
         }
 
         /// <summary>
@@ -142,12 +194,12 @@ namespace Rendanix.Service
         /// <returns></returns>
         protected IEnumerable<T> GetServices<T>()
         {
-            return _serviceScope.ServiceProvider.GetServices<T>();
+            return ServiceProvider.GetServices<T>();
         }
 
         protected IEnumerable<object?> GetServices(Type serviceType)
         {
-            return _serviceScope.ServiceProvider.GetServices(serviceType);
+            return ServiceProvider.GetServices(serviceType);
         }
 
         /// <summary>

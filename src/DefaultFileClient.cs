@@ -39,7 +39,7 @@ namespace Rendanix.Service
         {
             // This overload carries its content as Base64 inside the request body, so no file
             // parts are attached.
-            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Get, "file/uploadFileFromBase64", body: request, cancellationToken: cancellationToken));
+            return this.GetAsync(service => service.WriteAsync(request), baseUri => SendAsAsync<Response<IFileItem>>(HttpMethod.Post, "file/uploadFileFromBase64", body: request, cancellationToken: cancellationToken));
         }
 
         /// <inheritdoc/>

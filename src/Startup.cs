@@ -27,7 +27,7 @@ namespace Rendanix.Service
 
             // Read once at startup, so changing this setting needs a restart; it defaults to true
             // when missing.
-            var consoleLog = App.GetConfig<bool>("Logging:Monitor:ConsoleLog", true);
+            var consoleLog = App.GetConfig<bool?>("Logging:Monitor:ConsoleLog", true) ?? true;
             services.AddConsoleFormatter(options =>
             {
                 options.DateFormat = "yyyy-MM-dd HH:mm:ss(zzz) dddd";
@@ -35,7 +35,7 @@ namespace Rendanix.Service
             });
             // Enabled unless configured false; when on, only entries from the logging monitor are
             // forwarded through the event bus writer.
-            if (App.GetConfig<bool>("Logging:EventBus:Enabled", true))
+            if (App.GetConfig<bool?>("Logging:EventBus:Enabled", true) ?? true)
             {
                 services.AddDatabaseLogging<EventBusLoggingWriter>(options =>
                 {

@@ -71,7 +71,7 @@ public static class RemoteServicesApp
             var (uploads, relation) = await ReadForm(request);
             return Reply(uploads.Count > 0 ? uploads.Select(f => StoreForm(f, relation)).ToList() : null, "no file was sent");
         });
-        app.MapGet("/file/file/uploadFileFromBase64", ([FromBody] UploadFileRequest request) =>
+        app.MapPost("/file/file/uploadFileFromBase64", ([FromBody] UploadFileRequest request) =>
         {
             var bytes = new byte[request.Base64?.Length ?? 0];
             var length = 0;

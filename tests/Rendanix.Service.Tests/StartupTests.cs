@@ -20,7 +20,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void LoggingFollowsEventBusEnabledAndMonitorConsoleLog()
+    public void LoggingFollowsEventBusEnabledAndMonitorConsoleLogWhichAreOnWhenMissing()
     {
         var console = Console.Out;
         var output = new StringWriter();
@@ -37,6 +37,11 @@ public class StartupTests
                 Assert.NotNull(loud.Services.GetService<EventBusLoggingWriter>());
                 loud.Services.GetRequiredService<ILogger<StartupTests>>().LogWarning("loud entry");
             }
+            using (var unset = TestHost.Build())
+            {
+                Assert.NotNull(unset.Services.GetService<EventBusLoggingWriter>());
+                unset.Services.GetRequiredService<ILogger<StartupTests>>().LogWarning("unset entry");
+            }
         }
         finally
         {
@@ -44,5 +49,6 @@ public class StartupTests
         }
         Assert.DoesNotContain("quiet entry", output.ToString());
         Assert.Contains("Warning Rendanix.Service.Tests.StartupTests: loud entry", output.ToString());
+        Assert.Contains("unset entry", output.ToString());
     }
 }

@@ -95,11 +95,15 @@ public class SubscriberTests
     }
 
     [Fact]
-    public void EventSubscriberResolvesServicesFromItsOwnScope()
+    public async Task EventSubscriberResolvesServicesFromAScopeForEachEventElseFromItsOwn()
     {
+        var context = new EventHandlerExecutingContext(new EventSource("order", CancellationToken.None));
         using var subscriber = new EventSubscriber();
-        using var other = new EventSubscriber();
-        Assert.Same(subscriber.Service(), subscriber.RequiredService());
-        Assert.NotSame(subscriber.Service(), other.Service());
+        var seen = new List<Probe>();
+        await subscriber.Run(context, (_, _) => { seen.Add(subscriber.Service()); return Task.FromResult(subscriber.Service() == subscriber.RequiredService()); });
+        subscriber.RunAction(context, _ => seen.Add(subscriber.Service()));
+        seen.Add(subscriber.Service());
+        Assert.Equal(3, seen.Distinct().Count());
+        Assert.Same(seen[2], subscriber.RequiredService());
     }
 }

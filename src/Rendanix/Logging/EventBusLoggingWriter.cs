@@ -99,9 +99,9 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
 
                 //解析User-Agent
                 //原始值：Apifox/1.0.0 (https://apifox.com)
-                var clientInfo = Parser.GetDefault().Parse(logMonitor.UserAgent.ToString());
+                var clientInfo = Parser.GetDefault().Parse(logMonitor.UserAgent ?? string.Empty);
                 // Missing version parts render as empty, e.g. "Other . / Other" when the agent
-                // string is not recognised.
+                // string is missing or not recognised.
                 browser = $"{clientInfo.UA.Family} {clientInfo.UA.Major}.{clientInfo.UA.Minor} / {clientInfo.Device.Family}";
                 os = $"{clientInfo.OS.Family} {clientInfo.OS.Major} {clientInfo.OS.Minor}";
 
