@@ -85,61 +85,53 @@ namespace Rendanix.Service
         /// </summary>
         protected virtual void Execute<TIn>(EventHandlerExecutingContext context, Func<TIn, bool> executed)
         {
-            // Unlike in the async helpers, a scope set here would outlive the call, so the
-            // previous one is put back.
-            var previous = _eventScope.Value;
-            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
-            try
+            InEventScope(() =>
             {
                 if (executed == null || !executed(context.GetPayload<TIn>())) throw Oops.Oh(ErrorCode.tokenNotFound);
-            }
-            finally
-            {
-                _eventScope.Value = previous;
-            }
+            });
         }
 
         protected virtual void Execute(EventHandlerExecutingContext context, Func<bool> executed)
         {
-            var previous = _eventScope.Value;
-            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
-            try
+            InEventScope(() =>
             {
                 if (executed == null || !executed()) throw Oops.Oh(ErrorCode.tokenNotFound);
-            }
-            finally
-            {
-                _eventScope.Value = previous;
-            }
+            });
         }
 
         protected virtual void Execute<TIn>(EventHandlerExecutingContext context, Action<TIn> executed)
         {
-            var previous = _eventScope.Value;
-            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
-            try
+            InEventScope(() =>
             {
                 if (executed != null)
                     executed(context.GetPayload<TIn>());
                 else
                     throw Oops.Oh(ErrorCode.tokenNotFound);
-            }
-            finally
-            {
-                _eventScope.Value = previous;
-            }
+            });
         }
 
         protected virtual void Execute(EventHandlerExecutingContext context, Action executed)
         {
-            var previous = _eventScope.Value;
-            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
-            try
+            InEventScope(() =>
             {
                 if (executed != null)
                     executed();
                 else
                     throw Oops.Oh(ErrorCode.tokenNotFound);
+            });
+        }
+
+        /// <summary>
+        /// Runs a synchronous handler in its own event scope. Unlike in the async helpers, a scope set
+        /// here would outlive the call, so the previous one is put back.
+        /// </summary>
+        private void InEventScope(Action handle)
+        {
+            var previous = _eventScope.Value;
+            using var scope = _eventScope.Value = _scopeFactory.CreateScope();
+            try
+            {
+                handle();
             }
             finally
             {
