@@ -27,7 +27,7 @@ namespace Rendanix.Service
         private readonly ICapPublisher _publisher;
         private readonly IHttpRemoteService _httpRemoteService;
 
-        public BaseClient(IServiceProvider provider, string loacalPath = "")
+        public BaseClient(IServiceProvider provider, string localPath = "")
         {
             // TService is resolved optionally, so a null value means the service is not hosted
             // in-process and calls go out by event or HTTP.
@@ -35,7 +35,7 @@ namespace Rendanix.Service
             _httpRemoteService = provider.GetService<IHttpRemoteService>();
             _logger = provider.GetService<ILogger<BaseClient<TService>>>();
             _publisher = provider.GetService<ICapPublisher>();
-            _baseUri = GetBaseUri(loacalPath);
+            _baseUri = GetBaseUri(localPath);
         }
 
         protected async Task<T> GetAsync<T>(Func<TService, Task<T>> local, Func<Uri, Task<Response<T>>> remoting)
@@ -164,10 +164,8 @@ namespace Rendanix.Service
             }
 
             // 清除前后的斜线、冒号 允许像Url那样自由配置，斜线和冒号会自动转换为冒号 如:order/event/test
-            string resultEventName = Regex.Replace(eventId.Trim(' ', '/', '\\', ':'), @"[/\\:]+", ":");
-
             // For example " /order//event\test/ " becomes "order:event:test".
-            return resultEventName;
+            return Regex.Replace(eventId.Trim(' ', '/', '\\', ':'), @"[/\\:]+", ":");
         }
 
         protected Task<TResponse> SendAsAsync<TResponse>(HttpMethod method,
@@ -181,16 +179,14 @@ namespace Rendanix.Service
             Encoding encoding = default,
             CancellationToken cancellationToken = default)
         {
-            // 构建地址
-            var getUri = new Uri(this._baseUri, relativeUri);
-
             // When files are present the content type is forced to multipart, overriding any value
             // passed in.
             encoding = encoding ?? Encoding.UTF8;
 
             if (files.HasVal()) contentType = "multipart/form-data";
 
-            var builder = HttpRequestBuilder.Create(method, getUri)
+            // 构建地址
+            var builder = HttpRequestBuilder.Create(method, new Uri(_baseUri, relativeUri))
                 .SetContentType(contentType)
                 .SetContentEncoding(encoding);
 
@@ -256,9 +252,9 @@ namespace Rendanix.Service
         /// <summary>
         ///     获取请求地址
         /// </summary>
-        /// <param name="loacalPath">本地服务路径</param>
+        /// <param name="localPath">本地服务路径</param>
         /// <returns></returns>
-        private Uri GetBaseUri(string loacalPath = "")
+        private Uri GetBaseUri(string localPath = "")
         {
             // The configured Host takes priority; the current request's scheme and server are used
             // only when Host is blank.
@@ -273,12 +269,12 @@ namespace Rendanix.Service
 
                 if (baseUri is null && App.HttpContext is not null)
                 {
-                    var u = App.HttpContext.Request.GetRequestUrlAddress();
+                    var requestUrl = App.HttpContext.Request.GetRequestUrlAddress();
 
-                    if (!string.IsNullOrWhiteSpace(u))
+                    if (!string.IsNullOrWhiteSpace(requestUrl))
                     {
                         //http://localhost/api/v1/test?a=123&id=2
-                        var url = new Uri(u);
+                        var url = new Uri(requestUrl);
 
                         baseUri = new Uri(url.GetComponents(UriComponents.SchemeAndServer, UriFormat.SafeUnescaped));
                     }
@@ -291,12 +287,12 @@ namespace Rendanix.Service
                     throw new Exception("The request is not initiated from an HTTP request; the value of Host must be configured first");
                 }
 
-                if (baseUri is not null && !string.IsNullOrWhiteSpace(loacalPath))
+                if (baseUri is not null && !string.IsNullOrWhiteSpace(localPath))
                 {
                     // The leading and trailing slash make the path absolute with a trailing
                     // separator, so for "config" relative URIs resolve under "/config/".
                     // Full-width spaces are trimmed as well.
-                    baseUri = new Uri(baseUri, $"/{loacalPath.Trim('/', '\\', ' ', '　')}/");
+                    baseUri = new Uri(baseUri, $"/{localPath.Trim('/', '\\', ' ', '　')}/");
                 }
 
                 _baseUri = baseUri;
