@@ -118,9 +118,9 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                         // Each write resolves ILogClient from its own short-lived scope so scoped
                         // dependencies are released after every entry.
                         using var scope = _scopeFactory.CreateScope();
-                        var cl = scope.ServiceProvider.GetService<ILogClient>();
+                        var logClient = scope.ServiceProvider.GetService<ILogClient>();
                         // Without a registered ILogClient the entry is silently dropped.
-                        if (cl != null)
+                        if (logClient != null)
                         {
                             WriteExceptionLogRequest request = new()
                             {
@@ -160,7 +160,7 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                                 TenantId = string.IsNullOrWhiteSpace(tenantId) ? 0 : long.Parse(tenantId),
                                 LogLevel = logMsg.LogLevel,
                             };
-                            await cl.WriteAsync(request);
+                            await logClient.WriteAsync(request);
                         }
                         #endregion
                         // Returning here skips the trailing 50 ms delay that the operation-log
@@ -173,10 +173,10 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                         // filed as operation logs even if operation logging is enabled.
                         if (logMonitor.ActionName == "userInfo" || logMonitor.ActionName == "logout")
                         {
-                            #region 写入操作日志
+                            #region 写入访问日志
                             using var scope = _scopeFactory.CreateScope();
-                            var cl = scope.ServiceProvider.GetService<ILogClient>();
-                            if (cl != null)
+                            var logClient = scope.ServiceProvider.GetService<ILogClient>();
+                            if (logClient != null)
                             {
                                 WriteVisitLogRequest request = new()
                                 {
@@ -203,7 +203,7 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                                     TenantId = string.IsNullOrWhiteSpace(tenantId) ? 0 : long.Parse(tenantId),
                                     LogLevel = logMsg.LogLevel,
                                 };
-                                await cl.WriteAsync(request);
+                                await logClient.WriteAsync(request);
                             }
                             #endregion
                             return;
@@ -211,15 +211,15 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                         else
                         {
                             using var scope = _scopeFactory.CreateScope();
-                            var M_configClient = scope.ServiceProvider.GetService<IConfigClient>();
+                            var configClient = scope.ServiceProvider.GetService<IConfigClient>();
                             // With no IConfigClient registered, operation logging is treated as
                             // disabled.
-                            var sys_oplog_enabled = M_configClient != null ? await M_configClient.GetConfigValueAsync<bool>("sys_oplog") : false;//获取系统配置操作日志配置价值
-                            if (sys_oplog_enabled)
+                            var operationLogEnabled = configClient != null ? await configClient.GetConfigValueAsync<bool>("sys_oplog") : false;//获取系统配置操作日志配置值
+                            if (operationLogEnabled)
                             {
                                 #region 写入操作日志
-                                var cl = scope.ServiceProvider.GetService<ILogClient>();
-                                if (cl != null)
+                                var logClient = scope.ServiceProvider.GetService<ILogClient>();
+                                if (logClient != null)
                                 {
                                     WriteOperationLogRequest request = new()
                                     {
@@ -259,7 +259,7 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
                                         TenantId = string.IsNullOrWhiteSpace(tenantId) ? 0 : long.Parse(tenantId),
                                         LogLevel = logMsg.LogLevel,
                                     };
-                                    await cl.WriteAsync(request);
+                                    await logClient.WriteAsync(request);
                                 }
                                 #endregion
                             }
@@ -291,10 +291,10 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
             // Any lookup failure, including a null or malformed IP, falls through to the catch and
             // yields "未知" with zero coordinates.
             var info = IpTool.Search(ip);
-            var ls = new List<string>() { info.Country, info.Province, info.City, info.NetworkOperator };
+            var parts = new List<string>() { info.Country, info.Province, info.City, info.NetworkOperator };
             // Parts equal to "0" mark unknown values and are dropped, so a result like country
             // "中国", province "0", city "0", operator "电信" becomes "中国|电信".
-            var location = string.Join("|", ls.Where(it => it != "0").ToList());
+            var location = string.Join("|", parts.Where(it => it != "0").ToList());
             // The library returns doubles; converting them to decimal here matches the request
             // fields.
             decimal longitude = (decimal)(info?.Longitude ?? 0);//经度
@@ -305,7 +305,7 @@ public class EventBusLoggingWriter : IDatabaseLoggingWriter, IDisposable
         {
 
         }
-        return ("未知", (decimal)0, (decimal)0);
+        return ("未知", 0, 0);
     }
 
     /// <summary>
